@@ -101,6 +101,7 @@ namespace JaldeTro.UIApplier
                     }
                 }
             }
+            myXmlReader.Close();
         }
     }
 }

@@ -40,7 +40,7 @@ namespace JaldeTro.UIApplier.Tests
                 .Invoke(control, new object[] { EventArgs.Empty });
         }
 
-        static object InFreshDomain(CrossAppDomainDelegate job)
+        internal static object InFreshDomain(CrossAppDomainDelegate job)
         {
             AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
             try

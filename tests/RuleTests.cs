@@ -7,7 +7,7 @@ using Xunit;
 
 namespace JaldeTro.UIApplier.Tests
 {
-    // The rules, branches and checks that the jobs rest on.
+    // The rules, branches and checks that Themer rests on.
     public class RuleTests
     {
         [Fact]
@@ -16,7 +16,7 @@ namespace JaldeTro.UIApplier.Tests
             string image = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "back.png");
             using (Bitmap bitmap = new Bitmap(2, 3))
                 bitmap.Save(image, ImageFormat.Png);
-            string path = JobTests.Write("convert.xml",
+            string path = ThemerTests.Write("convert.xml",
                 "<Themes><Theme>" +
                 "<System.Windows.Forms.Form><BackColor>Blue</BackColor><Text>Themed</Text><Opacity>0.5</Opacity>" +
                 "<Padding>3</Padding><BackgroundImage>" + image + "</BackgroundImage></System.Windows.Forms.Form>" +
@@ -62,7 +62,7 @@ namespace JaldeTro.UIApplier.Tests
         [Fact]
         public void ReadsEventsAndThemesWithoutMetadata()
         {
-            string path = JobTests.Write("reader.xml",
+            string path = ThemerTests.Write("reader.xml",
                 "<Themes>" +
                 "<Theme><Name>Full</Name><System.Windows.Forms.Button><Text>Themed</Text>" +
                 "<Event name=\"Click\"><BackColor>Yellow</BackColor><Text>Clicked</Text></Event>" +
@@ -77,7 +77,7 @@ namespace JaldeTro.UIApplier.Tests
                 Themer themer = new Themer(form, path);
 
                 Assert.Equal("Themed", button.Text);
-                JobTests.Raise(button, "OnClick");
+                ThemerTests.Raise(button, "OnClick");
                 Assert.Equal(Color.Yellow.ToArgb(), button.BackColor.ToArgb());
                 Assert.Equal("Clicked", button.Text);
 
@@ -102,7 +102,7 @@ namespace JaldeTro.UIApplier.Tests
             using (Form form = new Form())
             {
                 Color original = form.BackColor;
-                Themer themer = new Themer(form, JobTests.Write("twice.xml", SkipThemes));
+                Themer themer = new Themer(form, ThemerTests.Write("twice.xml", SkipThemes));
                 themer.AddForm(form);
                 themer.RemoveTheme();
                 AppDomain.CurrentDomain.SetData("result", form.BackColor == original);
@@ -112,7 +112,7 @@ namespace JaldeTro.UIApplier.Tests
         [Fact]
         public void SkipsWhatDoesNotApply()
         {
-            Assert.Equal(true, JobTests.InFreshDomain(AddTwiceThenRemove));
+            Assert.Equal(true, ThemerTests.InFreshDomain(AddTwiceThenRemove));
 
             using (Form form = new Form())
             using (Form first = new Form())
@@ -123,7 +123,7 @@ namespace JaldeTro.UIApplier.Tests
                 label.Text = "L";
                 form.Controls.Add(button);
                 form.Controls.Add(label);
-                Themer themer = new Themer(form, JobTests.Write("skip.xml", SkipThemes));
+                Themer themer = new Themer(form, ThemerTests.Write("skip.xml", SkipThemes));
                 themer.AddForm(first);
                 themer.AddForm(second);
 

@@ -10,8 +10,8 @@ using Xunit;
 
 namespace JaldeTro.UIApplier.Tests
 {
-    // One test for each job of ../shared/JOBS.md, through Themer as a program calls it.
-    public class JobTests
+    // What a program does with Themer, each through Themer as the program calls it.
+    public class ThemerTests
     {
         const string TwoThemes =
             "<Themes>" +
@@ -40,12 +40,12 @@ namespace JaldeTro.UIApplier.Tests
                 .Invoke(control, new object[] { EventArgs.Empty });
         }
 
-        internal static object InFreshDomain(CrossAppDomainDelegate job)
+        internal static object InFreshDomain(CrossAppDomainDelegate callback)
         {
             AppDomain domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
-                domain.DoCallBack(job);
+                domain.DoCallBack(callback);
                 return domain.GetData("result");
             }
             finally

@@ -55,7 +55,7 @@ namespace JaldeTro.UIApplier
             object o = null;
             if (propertyType == typeof(Color))
             {
-                Color color = new Color();
+                Color color;
                 String[] colors = value.Split(",".ToCharArray());
                 if (colors.Length == 1)
                 {
@@ -102,7 +102,6 @@ namespace JaldeTro.UIApplier
             {
                 CursorConverter cur = new CursorConverter();
                 o = cur.ConvertFromString(value);
-                cur = null;
             }
             else if (propertyType == typeof(Padding))
             {
@@ -124,7 +123,6 @@ namespace JaldeTro.UIApplier
             {
                 FontConverter fc = new FontConverter();
                 o = fc.ConvertFromString(value);
-                fc = null;
             }
             else if (propertyType.IsEnum)
             {
@@ -222,13 +220,13 @@ namespace JaldeTro.UIApplier
 
         private float[] FloatArray(String Data)
         {
-            String[] pnt = Data.Split(",".ToCharArray());
-            float[] pt = new float[pnt.Length];
-            for (int i = 0; i < pnt.Length; i++)
+            String[] numbers = Data.Split(",".ToCharArray());
+            float[] floats = new float[numbers.Length];
+            for (int i = 0; i < numbers.Length; i++)
             {
-                pt[i] = float.Parse(pnt[i]);
+                floats[i] = float.Parse(numbers[i]);
             }
-            return pt;
+            return floats;
         }
 
         private void PropertyCheck(String ControlType, String PropertyName)

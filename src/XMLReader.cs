@@ -69,14 +69,13 @@ namespace JaldeTro.UIApplier
                         {
                             if (myXmlReader.AttributeCount == 1)
                             {
-                                Controller.AddEvent(myXmlReader.GetAttribute(0).ToString());
+                                Controller.AddEvent(myXmlReader.GetAttribute(0));
                                 myXmlReader.Read();
                                 while (myXmlReader.Depth == 4)
                                 {
                                     if (myXmlReader.NodeType == XmlNodeType.Element)
                                     {
-                                        String Property = "";
-                                        Property = myXmlReader.Name;
+                                        String Property = myXmlReader.Name;
 
                                         myXmlReader.Read();
                                         if (myXmlReader.NodeType == XmlNodeType.Text)
@@ -90,8 +89,7 @@ namespace JaldeTro.UIApplier
                         }
                         else
                         {
-                            String Property = "";
-                            Property = myXmlReader.Name;
+                            String Property = myXmlReader.Name;
                             myXmlReader.Read();
                             if (myXmlReader.NodeType == XmlNodeType.Text)
                             {
